@@ -305,6 +305,8 @@ namespace JCam2
                     cameraItem[i].Content = _sysCameras[i].Name;
                     CameraList.Items.Add(cameraItem[i]);
                 }
+                CameraRun.IsEnabled = true;
+                CameraStop.IsEnabled = true;
                 return;
             }
             else
