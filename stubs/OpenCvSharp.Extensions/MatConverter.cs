@@ -35,22 +35,23 @@ namespace OpenCvSharp.Extensions
         /// </summary>
         public static WriteableBitmap ToWriteableBitmap(this Mat src)
         {
+            MatType type = src.Type();
             System.Windows.Media.PixelFormat format;
-            if (src.Type() == MatType.CV_8UC1)
+            if (type == MatType.CV_8UC1)
             {
                 format = PixelFormats.Gray8;
             }
-            else if (src.Type() == MatType.CV_8UC3)
+            else if (type == MatType.CV_8UC3)
             {
                 format = PixelFormats.Bgr24;
             }
-            else if (src.Type() == MatType.CV_8UC4)
+            else if (type == MatType.CV_8UC4)
             {
                 format = PixelFormats.Bgra32;
             }
             else
             {
-                throw new NotSupportedException("Mat type " + src.Type() + " has no WriteableBitmap format");
+                throw new NotSupportedException("Mat type " + type + " has no WriteableBitmap format");
             }
 
             WriteableBitmap bitmap = new WriteableBitmap(src.Width, src.Height, 96, 96, format, null);
