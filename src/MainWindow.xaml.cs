@@ -193,11 +193,13 @@ namespace JCam2
 
                         #endregion
 
+                        Mat _frame = videoDst.Clone();//UI執行緒顯示用的複本，不受下一次讀取覆寫
                         Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background,
                         new Action(() =>
                         {
-                            ImgViewer.Source = videoDst.ToWriteableBitmap();
+                            ImgViewer.Source = _frame.ToWriteableBitmap();
                             ImgViewer_M.Source = ImgViewer.Source;
+                            _frame.Dispose();
                         }));
                         Cv2.WaitKey(_waitKeyTime);
                     }//if
