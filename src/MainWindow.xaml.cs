@@ -1101,6 +1101,7 @@ namespace JCam2
 
         private void CaptureButton_Click(object sender, RoutedEventArgs e)
         {
+            ThreadStatus _lastStatus = captureThreadStatus;
             VideoCaptureSuspend();
 
             var rect = GetAbsolutePlacement(ScreenShotArea, true);
@@ -1127,7 +1128,14 @@ namespace JCam2
                 System.Windows.MessageBox.Show("已保存截图", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
             }
 
-            VideoCaptureResume();
+            if (_lastStatus == ThreadStatus.Runing)
+            {
+                VideoCaptureResume();
+            }
+            else
+            {
+                captureThreadStatus = _lastStatus;
+            }
         }
 
         // Gets the position of UI in Application.  
