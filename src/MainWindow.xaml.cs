@@ -344,9 +344,9 @@ namespace JCam2
             {
                 VideoCaptureSuspend();
                 ResetCameraSetting();
-                cvCamera.Release();
                 thread_Capture.Abort();
                 thread_Capture.Join();
+                cvCamera.Release();
                 captureThreadStatus = ThreadStatus.Stop;
                 CameraPause.Content = Application.Current.FindResource("str_pause");
                 CameraPause.Background = Application.Current.FindResource("colBrush_normal") as System.Windows.Media.Brush;
@@ -1079,13 +1079,12 @@ namespace JCam2
         {
             VideoCaptureSuspend();
             ResetCameraSetting();
-            cvCamera.Release();
             if (thread_Capture != null)
             {
                 thread_Capture.Abort();
                 thread_Capture.Join();
             }
-
+            cvCamera.Release();
         }
 
         private void ExitMenu_Click(object sender, RoutedEventArgs e)
