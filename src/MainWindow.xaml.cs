@@ -151,7 +151,7 @@ namespace JCam2
                     if (cvCamera.Read(videoSource))
                     {
 
-                        #region ImA
+                        #region SourceAdjust
                         //對比與亮度：軟體調整影像
                         if (_swAdjustIsOn)
                         {
@@ -159,7 +159,7 @@ namespace JCam2
                         }
                         #endregion
 
-                        #region WH1
+                        #region Filter
                         //預設：原色和灰階轉換
                         if (!_grayIsOn && !_cvInRangeIsOn)
                         {
@@ -181,7 +181,7 @@ namespace JCam2
                         }
                         #endregion
 
-                        #region ImB
+                        #region BGR
                         //RGB：設定範圍值以把顏色留下
                         if (!_grayIsOn && _cvInRangeIsOn)
                         {
