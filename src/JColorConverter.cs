@@ -38,7 +38,7 @@ namespace JCam2
         #endregion
 
         #region RGB轉HEX
-        public static string ConvertGgbToHEXCode(Color color)
+        public static string ConvertRgbToHEXCode(Color color)
         {
             return "#" + color.R.ToString("X2") + color.G.ToString("X2") + color.B.ToString("X2");
         }

@@ -539,7 +539,7 @@ namespace JCam2
                 SampleSValue.Content = Math.Round(colorEffect.S * 100).ToString();
                 SampleVValue.Content = Math.Round(colorEffect.V * 100).ToString();
 
-                SampleHEXValue.Content = JColorConverter.ConvertGgbToHEXCode(sampleColor);
+                SampleHEXValue.Content = JColorConverter.ConvertRgbToHEXCode(sampleColor);
                 ColorSamplePicker.Background = new SolidColorBrush(sampleColor);
             }
             else
