@@ -129,7 +129,7 @@ namespace JCam2
             try
             {
                 int _fps = int.Parse(Setting.cameraFPS);
-                int _waitKeyTime = (int)Math.Round((double)(1000 / _fps)) - 5;
+                int _waitKeyTime = 1000 / _fps - 5;
                 DebugLog.Println("waitKeyTime = " + _waitKeyTime);
             
                 Scalar minColor= new Scalar(0, 0, 0);
