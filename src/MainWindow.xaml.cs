@@ -514,8 +514,8 @@ namespace JCam2
 
         private void ColorSamplePicker_MouseMove(object sender, MouseEventArgs e)
         {
-            System.Windows.Media.Color sampleColor = new System.Windows.Media.Color();
-            ColorHSV colorEffect = new ColorHSV();
+            System.Windows.Media.Color sampleColor;
+            ColorHSV colorEffect;
 
             if ((bool)ColorPickerToolOn.IsChecked == false)
             {
