@@ -515,7 +515,7 @@ namespace JCam2
         private void ColorSamplePicker_MouseMove(object sender, MouseEventArgs e)
         {
             System.Windows.Media.Color sampleColor;
-            ColorHSV colorEffect;
+            ColorHSV sampleHSV;
 
             if ((bool)ColorPickerToolOn.IsChecked == false)
             {
@@ -529,15 +529,15 @@ namespace JCam2
                 }
                 sampleColor = ColorPicker.PointColor(PointToScreen(e.GetPosition(this)));
 
-                colorEffect = JColorConverter.ConvertRgbToHsv(sampleColor);
+                sampleHSV = JColorConverter.ConvertRgbToHsv(sampleColor);
 
                 SampleRedValue.Content = (sampleColor.R).ToString();
                 SampleGreenValue.Content = (sampleColor.G).ToString();
                 SampleBlueValue.Content = (sampleColor.B).ToString();
 
-                SampleHValue.Content = Math.Round(colorEffect.H).ToString();
-                SampleSValue.Content = Math.Round(colorEffect.S * 100).ToString();
-                SampleVValue.Content = Math.Round(colorEffect.V * 100).ToString();
+                SampleHValue.Content = Math.Round(sampleHSV.H).ToString();
+                SampleSValue.Content = Math.Round(sampleHSV.S * 100).ToString();
+                SampleVValue.Content = Math.Round(sampleHSV.V * 100).ToString();
 
                 SampleHEXValue.Content = JColorConverter.ConvertRgbToHEXCode(sampleColor);
                 ColorSamplePicker.Background = new SolidColorBrush(sampleColor);
