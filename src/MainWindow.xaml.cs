@@ -864,9 +864,9 @@ namespace JCam2
             #endregion
             #region 垂直線
             int CenterVertical = imageWidth / 2;
-            Point vLinePinA_1 = new Point(CenterVertical, 0);
-            Point vLinePinB_1 = new Point(CenterVertical, imageHeight);
-            Cv2.Line(frame, vLinePinA_1, vLinePinB_1, cvColor, lineWidth, LineTypes.Link4);
+            Point vLinePointA_1 = new Point(CenterVertical, 0);
+            Point vLinePointB_1 = new Point(CenterVertical, imageHeight);
+            Cv2.Line(frame, vLinePointA_1, vLinePointB_1, cvColor, lineWidth, LineTypes.Link4);
             interval = intervalPixel;
 
             int intervalNumberVer = imageWidth / 2 / intervalPixel;  //間隔次數
